@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+
+namespace GalvoRa {
+    public class Backup {
+        SynchronizationContext context;
+        string path = Directory.GetCurrentDirectory() + @"\backup\";
+        string pathSM = Directory.GetCurrentDirectory() + @"\db.SM";
+
+        public Backup(object param) {
+            context = (System.Threading.SynchronizationContext)param;
+            if(!Directory.Exists(path))
+                Directory.CreateDirectory(path);
+        }
+
+        public void CreateBackup() {
+            string date = DateTime.Now.ToString();
+            date = date.Replace(":", "-");
+
+            try {
+                string txt = "";
+                SiteManager sm = SiteStream.Open();
+                for(int i = 0; i < sm.Sites.Count; i++) {
+                    txt += sm.Sites[i].Name + "Separator";
+                    txt += sm.Sites[i].Address + "Separator";
+                    txt += sm.Sites[i].Login + "Separator";
+                    txt += sm.Sites[i].Password + "Separator";
+                    txt += sm.Sites[i].Mail + "Separator";
+                }
+
+                using (StreamWriter outputFile = new StreamWriter(path + date + ".txt")) {
+                    outputFile.Write(txt);
+                    outputFile.Close();
+                }
+                SiteStream.Save(sm, path + date + ".SM");
+            }
+            catch {
+
+            }
+            DeleteOldBackup();
+        }
+
+        public void DeleteOldBackup() {
+            while(GetAllBackups().Count > 5) {   
+                DateTime min = DateTime.MaxValue;
+                foreach(DateTime date in GetAllBackups()) {
+                    if(min > date)
+                        min = date;
+                }
+                string minString = min.ToString();
+                minString = minString.Replace(":", "-");
+
+                File.Delete(path + minString + ".txt");
+                File.Delete(path + minString + ".SM");
+            }
+        }
+
+        public SiteManager GetLastBackup() {
+            return null;
+        }
+
+        public List<DateTime> GetAllBackups() {
+            string[] allfiles = Directory.GetFiles(path, "*.SM");
+            List<DateTime> t = new List<DateTime>();
+            foreach(string file in allfiles) {
+                string time = Path.GetFileNameWithoutExtension(file);
+                time = time.Replace("-", ":");
+                t.Add(DateTime.Parse(time.ToString()));
+            }
+            return t;
+        }
+
+    }
+}
