@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 
@@ -8,6 +9,7 @@ namespace GalvoRa {
         SynchronizationContext context;
         string path = Directory.GetCurrentDirectory() + @"\backup\";
         string pathSM = Directory.GetCurrentDirectory() + @"\db.SM";
+        const string dateFormat = "yyyy-MM-dd HH-mm-ss";
 
         public Backup(object param) {
             context = (System.Threading.SynchronizationContext)param;
@@ -16,8 +18,7 @@ namespace GalvoRa {
         }
 
         public void CreateBackup() {
-            string date = DateTime.Now.ToString();
-            date = date.Replace(":", "-");
+            string date = DateTime.Now.ToString(dateFormat, CultureInfo.InvariantCulture);
 
             try {
                 string txt = "";
@@ -49,8 +50,7 @@ namespace GalvoRa {
                     if(min > date)
                         min = date;
                 }
-                string minString = min.ToString();
-                minString = minString.Replace(":", "-");
+                string minString = min.ToString(dateFormat, CultureInfo.InvariantCulture);
 
                 File.Delete(path + minString + ".txt");
                 File.Delete(path + minString + ".SM");
@@ -58,7 +58,11 @@ namespace GalvoRa {
         }
 
         public SiteManager GetLastBackup() {
-            return null;
+            List<DateTime> all = GetAllBackups();
+            if(all.Count == 0)
+                return null;
+            all.Sort();
+            return SiteStream.Open(path + all[all.Count - 1].ToString(dateFormat, CultureInfo.InvariantCulture) + ".SM");
         }
 
         public List<DateTime> GetAllBackups() {
@@ -66,8 +70,7 @@ namespace GalvoRa {
             List<DateTime> t = new List<DateTime>();
             foreach(string file in allfiles) {
                 string time = Path.GetFileNameWithoutExtension(file);
-                time = time.Replace("-", ":");
-                t.Add(DateTime.Parse(time.ToString()));
+                t.Add(DateTime.ParseExact(time, dateFormat, CultureInfo.InvariantCulture));
             }
             return t;
         }

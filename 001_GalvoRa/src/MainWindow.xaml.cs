@@ -150,6 +150,7 @@ namespace GalvoRa
 
         private void StartBackup()
         {
+            new System.Threading.Thread(new Backup(System.Threading.SynchronizationContext.Current).CreateBackup).Start();
         }
 
         #region events

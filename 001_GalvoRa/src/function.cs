@@ -45,8 +45,12 @@ namespace GalvoRa
     {
         public static SiteManager Open()
         {
+            return Open(System.IO.Directory.GetCurrentDirectory() + "\\db.SM");
+        }
+
+        public static SiteManager Open(string path)
+        {
             SiteManager content = new SiteManager();
-            string path = System.IO.Directory.GetCurrentDirectory() + "\\db.SM";
             if (!System.IO.File.Exists(path)) return content;
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
