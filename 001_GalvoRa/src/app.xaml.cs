@@ -17,7 +17,8 @@ namespace GalvoRa
             if (IsSingleInstance())
             {
                 MainWindow mw = new MainWindow();
-                mw.Show();
+                if (Array.IndexOf(e.Args, "-hide") >= 0) mw.HideWindow();
+                else mw.Show();
             }
             else
             {
