@@ -24,8 +24,9 @@ namespace GalvoRa.Tests
         public void ShippedLanguageHoldsEveryNoteTheCodeAsksFor(string lang)
         {
             Language language = LanguageStream.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, lang + ".L"));
-            Assert.NotEmpty(NotesTheCodeAsksFor());
-            Assert.All(NotesTheCodeAsksFor(), key => Assert.True(language.ContainsNote(key), lang + " lacks " + key));
+            string[] notes = NotesTheCodeAsksFor();
+            Assert.NotEmpty(notes);
+            Assert.All(notes, key => Assert.True(language.ContainsNote(key), lang + " lacks " + key));
             // The tray menu's clicks are told apart by their text.
             string[] tray = { "show", "hide", "t2", "t3", "t4", "t5", "t6" };
             Assert.Equal(tray.Length, tray.Select(language.GetNote).Distinct().Count());
