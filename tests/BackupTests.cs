@@ -42,6 +42,7 @@ namespace GalvoRa.Tests
                 SiteStream.Save(Sites("Old"), Named("2020-01-0" + day + " 10-00-00.SM"));
                 File.WriteAllText(Named("2020-01-0" + day + " 10-00-00.txt"), "");
             }
+            SiteStream.Save(Sites("Old"), Named("2020-01-01 10-00-00 - Copy.SM"));
             SiteStream.Save(Sites("Mail"));
             backup.CreateBackup();
 
@@ -49,6 +50,7 @@ namespace GalvoRa.Tests
             Assert.False(File.Exists(Named("2020-01-01 10-00-00.SM")));
             Assert.False(File.Exists(Named("2020-01-01 10-00-00.txt")));
             Assert.True(File.Exists(Named("2020-01-02 10-00-00.SM")));
+            Assert.True(File.Exists(Named("2020-01-01 10-00-00 - Copy.SM")));
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using PelbeZo.EConfig;
 using PelbeZo.ELocalization;
 using Xunit;
@@ -37,6 +39,18 @@ namespace GalvoRa.Tests
             Assert.Equal("eng", again.GetByKey("Lang"));
             Assert.Equal(0, again.GetByKey("Favorite"));
             Assert.Equal("The wrong key!", again.GetByKey("Unknown"));
+        }
+
+        [Fact]
+        public void FilesHoldingOtherTypesAreRefused()
+        {
+            using (FileStream fs = File.Create(Path.Combine(Folder, "cfg.C")))
+                new BinaryFormatter().Serialize(fs, new Dictionary<string, object> { { "Lang", new System.Version(1, 0) } });
+            Assert.Throws<SerializationException>(() => Start());
+
+            using (FileStream fs = File.Create(Path.Combine(Folder, "db.SM")))
+                new BinaryFormatter().Serialize(fs, new System.Version(1, 0));
+            Assert.Throws<SerializationException>(() => SiteStream.Open());
         }
 
         [Fact]

@@ -70,7 +70,9 @@ namespace GalvoRa {
             List<DateTime> t = new List<DateTime>();
             foreach(string file in allfiles) {
                 string time = Path.GetFileNameWithoutExtension(file);
-                t.Add(DateTime.ParseExact(time, dateFormat, CultureInfo.InvariantCulture));
+                DateTime date;
+                if(DateTime.TryParseExact(time, dateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                    t.Add(date);
             }
             return t;
         }

@@ -55,6 +55,7 @@ namespace GalvoRa
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                b.Binder = new PelbeZo.EConfig.AllowedTypesBinder(typeof(SiteManager), typeof(List<Site>), typeof(Site), typeof(Dictionary<string, string>), typeof(KeyValuePair<string, string>), EqualityComparer<string>.Default.GetType());
                 content = b.Deserialize(fs) as SiteManager;
             }
 

@@ -2,6 +2,7 @@
  *               配置流主体                          *
  ***************************************/
 using System;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +30,7 @@ namespace PelbeZo.EConfig
         Dictionary<string,object> read() {
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read)) {
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new AllowedTypesBinder(typeof(Dictionary<string, object>), typeof(KeyValuePair<string, object>), EqualityComparer<string>.Default.GetType());
 
                 return (Dictionary<string, object>)bf.Deserialize(fs);
             }//这里using类似是一个try finally 会自动释放占用的资源
@@ -138,7 +140,10 @@ namespace PelbeZo.EConfig
         public void ClearFile(bool remove)
         {
             content.Clear();
-            save();
+            if (remove)
+                File.Delete(path);
+            else
+                save();
         }
         public void Dispose()
         {
@@ -147,6 +152,24 @@ namespace PelbeZo.EConfig
             path = null;
             GC.SuppressFinalize(this);
             
+        }
+    }
+
+    /// <summary>
+    /// 反序列化时只允许给定的类型，其他类型会抛出异常
+    /// </summary>
+    public class AllowedTypesBinder : SerializationBinder {
+        Type[] allowed;
+
+        public AllowedTypesBinder(params Type[] allowed) {
+            this.allowed = allowed;
+        }
+
+        public override Type BindToType(string assemblyName, string typeName) {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (Array.IndexOf(allowed, type) < 0)
+                throw new SerializationException("Type not allowed: " + typeName);
+            return type;
         }
     }
 }

@@ -106,7 +106,7 @@ namespace GalvoRa.PP {
                         else if((oo as TextBox).Tag.ToString() == "value")
                             val = (oo as TextBox).Text;
                     }
-                    if(String.IsNullOrWhiteSpace(head) || String.IsNullOrWhiteSpace(val)) {
+                    if(String.IsNullOrWhiteSpace(head) || String.IsNullOrWhiteSpace(val) || f.ContainsKey(head)) {
                         continue;
                     }
                     f.Add(head, val);

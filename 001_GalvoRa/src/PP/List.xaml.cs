@@ -75,21 +75,21 @@ namespace GalvoRa.PP
         {
             if (sort == false)
             {
+                sort = true;
+                btnSort.Content = sortAscText;
                 mw.siteManager.Sites.Sort(
                     delegate (Site site1, Site site2)
                     {
-                        sort = true;
-                        btnSort.Content = sortAscText;
                         return site1.Name.CompareTo(site2.Name);
                     });
             }
             else
             {
+                sort = false;
+                btnSort.Content = sortDescText;
                 mw.siteManager.Sites.Sort(
                     delegate (Site site1, Site site2)
                     {
-                        sort = false;
-                        btnSort.Content = sortDescText;
                         return site2.Name.CompareTo(site1.Name);
                     });
             }
@@ -120,6 +120,7 @@ namespace GalvoRa.PP
                 mw.siteManager.Sites.Remove(s);
                 SiteStream.Save(mw.siteManager);
                 listBoxList.Items.Refresh();
+                t18.Content = mw.language.GetNote("t18") + " - " + mw.siteManager.Sites.Count.ToString();
                 if (s.IsFavorite) mw.Tray();
             }
         }
