@@ -12,7 +12,7 @@ namespace GalvoRa.Tests
     {
         static string[] NotesTheCodeAsksFor([CallerFilePath] string here = "")
         {
-            string source = Path.Combine(Path.GetDirectoryName(here), "..", "001_GalvoRa", "src");
+            string source = Path.Combine(Path.GetDirectoryName(here), "..", "GalvoRa");
             return Directory.GetFiles(source, "*.cs", SearchOption.AllDirectories)
                 .SelectMany(file => Regex.Matches(File.ReadAllText(file), "GetNote\\(\"([^\"]+)\"\\)").Cast<Match>())
                 .Select(match => match.Groups[1].Value).Distinct().ToArray();
