@@ -36,7 +36,7 @@ namespace GalvoRa
 
         public void OnStartApp()
         {
-            frame.Navigate(new GalvoRa.PP.Welkome(this));
+            frame.Navigate(new GalvoRa.Pages.Welcome(this));
             SetConfig();
             LockG();
             language = LanguageStream.Open(Directory.GetCurrentDirectory() + "\\" + config.GetByKey("Lang") + ".L");
@@ -165,7 +165,7 @@ namespace GalvoRa
             if (this.Visibility == System.Windows.Visibility.Hidden)
             {
                 show();
-                frame.Navigate(new GalvoRa.PP.Welkome(this));
+                frame.Navigate(new GalvoRa.Pages.Welcome(this));
                 LockG();
             }
         }
@@ -177,7 +177,7 @@ namespace GalvoRa
             if (o.Text == language.GetNote("show"))
             {
                 show();
-                frame.Navigate(new GalvoRa.PP.Welkome(this));
+                frame.Navigate(new GalvoRa.Pages.Welcome(this));
                 LockG();
             }
             else if (o.Text == language.GetNote("hide")) HideWindow();
@@ -185,12 +185,12 @@ namespace GalvoRa
             {
                 if (this.Visibility == Visibility.Visible)
                 {
-                    frame.Navigate(new GalvoRa.PP.NewAdd(this));
+                    frame.Navigate(new GalvoRa.Pages.NewAdd(this));
                 }
                 else
                 {
                     show();
-                    frame.Navigate(new GalvoRa.PP.NewAdd(this));
+                    frame.Navigate(new GalvoRa.Pages.NewAdd(this));
                     LockG();
                 }
             }
@@ -198,12 +198,12 @@ namespace GalvoRa
             {
                 if (this.Visibility == Visibility.Visible)
                 {
-                    frame.Navigate(new GalvoRa.PP.List(this));
+                    frame.Navigate(new GalvoRa.Pages.List(this));
                 }
                 else
                 {
                     show();
-                    frame.Navigate(new GalvoRa.PP.List(this));
+                    frame.Navigate(new GalvoRa.Pages.List(this));
                     LockG();
                 }
             }
@@ -211,12 +211,12 @@ namespace GalvoRa
             {
                 if (this.Visibility == Visibility.Visible)
                 {
-                    frame.Navigate(new GalvoRa.PP.Search(this));
+                    frame.Navigate(new GalvoRa.Pages.Search(this));
                 }
                 else
                 {
                     show();
-                    frame.Navigate(new GalvoRa.PP.Search(this));
+                    frame.Navigate(new GalvoRa.Pages.Search(this));
                     LockG();
                 }
             }
@@ -224,12 +224,12 @@ namespace GalvoRa
             {
                 if (this.Visibility == Visibility.Visible)
                 {
-                    frame.Navigate(new GalvoRa.PP.Options(this));
+                    frame.Navigate(new GalvoRa.Pages.Options(this));
                 }
                 else
                 {
                     show();
-                    frame.Navigate(new GalvoRa.PP.Options(this));
+                    frame.Navigate(new GalvoRa.Pages.Options(this));
                     LockG();
                 }
             }
@@ -257,12 +257,12 @@ namespace GalvoRa
                 case 4:
                     if (this.Visibility == Visibility.Visible)
                     {
-                        frame.Navigate(new GalvoRa.PP.NewDetail(this, currentSite));
+                        frame.Navigate(new GalvoRa.Pages.NewDetail(this, currentSite));
                     }
                     else
                     {
                         show();
-                        frame.Navigate(new GalvoRa.PP.NewDetail(this, currentSite));
+                        frame.Navigate(new GalvoRa.Pages.NewDetail(this, currentSite));
                         LockG();
                     }
                     break;
@@ -274,27 +274,27 @@ namespace GalvoRa
 
         private void btnOptionsClick(object sender, RoutedEventArgs e)
         {
-            frame.Navigate(new GalvoRa.PP.Options(this));
+            frame.Navigate(new GalvoRa.Pages.Options(this));
         }
 
         private void btnSearchClick(object sender, RoutedEventArgs e)
         {
-            frame.Navigate(new GalvoRa.PP.Search(this));
+            frame.Navigate(new GalvoRa.Pages.Search(this));
         }
 
         private void btnListClick(object sender, RoutedEventArgs e)
         {
-            frame.Navigate(new GalvoRa.PP.List(this));
+            frame.Navigate(new GalvoRa.Pages.List(this));
         }
 
         private void btnNewClick(object sender, RoutedEventArgs e)
         {
-            frame.Navigate(new GalvoRa.PP.NewAdd(this));
+            frame.Navigate(new GalvoRa.Pages.NewAdd(this));
         }
 
         private void btnHomeClick(object sender, RoutedEventArgs e)
         {
-            frame.Navigate(new GalvoRa.PP.Welkome(this));
+            frame.Navigate(new GalvoRa.Pages.Welcome(this));
         }
         private void CloseWindow(object sender, MouseButtonEventArgs e)
         {

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace GalvoRa.PP {
+namespace GalvoRa.Pages {
     public partial class Help : Page {
         MainWindow mw;
 

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using PelbeZo.ELocalization;
 using Microsoft.Win32;
 
-namespace GalvoRa.PP
+namespace GalvoRa.Pages
 {
     public partial class Options : Page
     {

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace GalvoRa.PP {
+namespace GalvoRa.Pages {
     public partial class NewDetail : Page {
         MainWindow mw;
         Site site;

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-namespace GalvoRa.PP
+namespace GalvoRa.Pages
 {
     /// <summary>
     /// Логика взаимодействия для List.xaml
@@ -105,8 +105,7 @@ namespace GalvoRa.PP
             {
                 labelError.Visibility = Visibility.Hidden;
                 Site s = (Site)listBoxList.SelectedItem;
-                PP.NewDetail nd = new PP.NewDetail(mw, s);
-                mw.frame.Navigate(nd);
+                mw.frame.Navigate(new NewDetail(mw, s));
             }
         }
 

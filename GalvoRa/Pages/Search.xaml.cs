@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace GalvoRa.PP
+namespace GalvoRa.Pages
 {
     public partial class Search : Page
     {

@@ -3,12 +3,12 @@ using System.Windows.Controls;
 using System.Diagnostics;
 using System.Reflection;
 
-namespace GalvoRa.PP
+namespace GalvoRa.Pages
 {
-    public partial class Welkome : Page
+    public partial class Welcome : Page
     {
         private MainWindow mw;
-        public Welkome(MainWindow mw)
+        public Welcome(MainWindow mw)
         {
             InitializeComponent();
             this.mw = mw;

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace GalvoRa.PP {
+namespace GalvoRa.Pages {
     public partial class NewAdd : Page {
         MainWindow mw;
         Site s;
