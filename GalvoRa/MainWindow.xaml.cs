@@ -67,7 +67,7 @@ namespace GalvoRa
                 trayContextMenu.open.Click += iconItemsClick;
                 trayContextMenu.add.Click += iconItemsClick;
                 trayContextMenu.list.Click += iconItemsClick;
-                trayContextMenu.serch.Click += iconItemsClick;
+                trayContextMenu.search.Click += iconItemsClick;
                 trayContextMenu.opt.Click += iconItemsClick;
                 trayContextMenu.exit.Click += iconItemsClick;
             }
@@ -97,7 +97,7 @@ namespace GalvoRa
             trayContextMenu.menu.Items.Add(trayContextMenu.open);
             trayContextMenu.menu.Items.Add(trayContextMenu.add);
             trayContextMenu.menu.Items.Add(trayContextMenu.list);
-            trayContextMenu.menu.Items.Add(trayContextMenu.serch);
+            trayContextMenu.menu.Items.Add(trayContextMenu.search);
             trayContextMenu.menu.Items.Add(trayContextMenu.opt);
             trayContextMenu.menu.Items.Add(new ToolStripSeparator());
             trayContextMenu.menu.Items.Add(trayContextMenu.exit);

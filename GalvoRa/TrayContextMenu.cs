@@ -8,7 +8,7 @@ namespace GalvoRa {
         public ToolStripMenuItem open;
         public ToolStripMenuItem add;
         public ToolStripMenuItem list;
-        public ToolStripMenuItem serch;
+        public ToolStripMenuItem search;
         public ToolStripMenuItem opt;
         public ToolStripMenuItem exit;
         public TrayContextMenu(Language language) {
@@ -17,7 +17,7 @@ namespace GalvoRa {
             open = new ToolStripMenuItem(language.GetNote("hide"));
             add = new ToolStripMenuItem(language.GetNote("t2"));
             list = new ToolStripMenuItem(language.GetNote("t3"));
-            serch = new ToolStripMenuItem(language.GetNote("t4"));
+            search = new ToolStripMenuItem(language.GetNote("t4"));
             opt = new ToolStripMenuItem(language.GetNote("t5"));
             exit = new ToolStripMenuItem(language.GetNote("t6"));
         }

@@ -9,7 +9,7 @@ namespace GalvoRa
     /// </summary>
     public partial class App : System.Windows.Application
     {
-        private const string AppName = "MUTEX-4A657375732050617373776F72642034";
+        private const string MutexName = "MUTEX-4A657375732050617373776F72642034";
         private static Mutex mutex;
 
         private void Application_Startup(object sender, StartupEventArgs e)
@@ -30,11 +30,11 @@ namespace GalvoRa
         {
             try
             {
-                Mutex.OpenExisting(AppName);
+                Mutex.OpenExisting(MutexName);
             }
             catch
             {
-                mutex = new Mutex(true, AppName);
+                mutex = new Mutex(true, MutexName);
                 return true;
             }
             return false;

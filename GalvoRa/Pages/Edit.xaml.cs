@@ -7,7 +7,7 @@ namespace GalvoRa.Pages {
     public partial class Edit : Page {
         MainWindow mw;
         Site site;
-        Site site2;
+        Site editedSite;
 
         public Edit(MainWindow mw, Site site) {
             InitializeComponent();
@@ -49,7 +49,7 @@ namespace GalvoRa.Pages {
             sp.Children.Add(tb1);
             sp.Children.Add(tb2);
 
-            panleElement.Children.Add(sp);
+            panelElement.Children.Add(sp);
         }
 
         private void loadData() {
@@ -65,26 +65,26 @@ namespace GalvoRa.Pages {
         }
 
         private void save() {
-            site2 = new Site();
+            editedSite = new Site();
             Dictionary<string, string> all = getElementList();
             foreach(KeyValuePair<string, string> k in all) {
                 if(k.Key == mw.language.GetNote("t9"))
-                    site2.Name = k.Value;
+                    editedSite.Name = k.Value;
                 else if(k.Key == mw.language.GetNote("t10"))
-                    site2.Address = k.Value;
+                    editedSite.Address = k.Value;
                 else if(k.Key == mw.language.GetNote("login"))
-                    site2.Login = k.Value;
+                    editedSite.Login = k.Value;
                 else if(k.Key == mw.language.GetNote("pass"))
-                    site2.Password = k.Value;
+                    editedSite.Password = k.Value;
                 else if(k.Key == mw.language.GetNote("t11"))
-                    site2.Mail = k.Value;
+                    editedSite.Mail = k.Value;
                 else
-                    site2.OtherFields.Add(k.Key, k.Value);
+                    editedSite.OtherFields.Add(k.Key, k.Value);
             }
-            site2.IsFavorite = site.IsFavorite;
+            editedSite.IsFavorite = site.IsFavorite;
 
             mw.siteManager.Sites.Remove(site);
-            mw.siteManager.Sites.Add(site2);
+            mw.siteManager.Sites.Add(editedSite);
             SiteStream.Save(mw.siteManager);
         }
 
@@ -96,7 +96,7 @@ namespace GalvoRa.Pages {
 
         private Dictionary<string, string> getElementList() {
             Dictionary<string, string> f = new Dictionary<string, string>();
-            foreach(object o in panleElement.Children) {
+            foreach(object o in panelElement.Children) {
                 if(o is StackPanel) {
                     string val = "";
                     string head = "";
@@ -120,11 +120,11 @@ namespace GalvoRa.Pages {
         }
         private void btnDoneClick(object sender, RoutedEventArgs e) {
             save();
-            mw.frame.Navigate(new NewDetail(mw, site2));
+            mw.frame.Navigate(new NewDetail(mw, editedSite));
         }
         private void btnApplyClick(object sender, RoutedEventArgs e) {
             save();
-            mw.frame.Navigate(new Edit(mw, site2));
+            mw.frame.Navigate(new Edit(mw, editedSite));
         }
         private void btnAddClick(object sender, RoutedEventArgs e) {
             if(!String.IsNullOrWhiteSpace(tbHead.Text) && !String.IsNullOrWhiteSpace(tbValue.Text)) {

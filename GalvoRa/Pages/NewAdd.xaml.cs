@@ -43,7 +43,7 @@ namespace GalvoRa.Pages {
             l.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
             l.MouseLeftButtonUp += l_MouseLeftButtonUp;
 
-            panleFields.Children.Add(l);
+            panelFields.Children.Add(l);
         }
 
         private void clear() {
@@ -54,7 +54,7 @@ namespace GalvoRa.Pages {
             tbPass.Text = mw.language.GetNote("pass");
             tbName.Text = mw.language.GetNote("t9");
             tbValue.Text = mw.language.GetNote("value");
-            removePanelChild(panleFields.Children);
+            removePanelChild(panelFields.Children);
             s = new Site();
         }
 
@@ -82,7 +82,7 @@ namespace GalvoRa.Pages {
         }
         private void l_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e) {
             Label l = sender as Label;
-            panleFields.Children.Remove(l);
+            panelFields.Children.Remove(l);
             s.OtherFields.Remove(l.Tag.ToString());
         }
 

@@ -7,8 +7,8 @@ namespace GalvoRa.Pages {
         MainWindow mw;
         Site site;
 
-        string nF = "☆";
-        string yF = "★";
+        string notFavoriteMark = "☆";
+        string favoriteMark = "★";
 
         public NewDetail(MainWindow mw, Site site) {
             InitializeComponent();
@@ -33,7 +33,7 @@ namespace GalvoRa.Pages {
             l.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
             l.MouseLeftButtonUp += l_MouseLeftButtonUp;
 
-            panleFields.Children.Add(l);
+            panelFields.Children.Add(l);
         }
 
         private void loadData() {
@@ -47,7 +47,7 @@ namespace GalvoRa.Pages {
                 createLabel(mw.language.GetNote("t11"), site.Mail);
 
             if(site.IsFavorite)
-                labelFavorite.Content = yF;
+                labelFavorite.Content = favoriteMark;
             if(site.OtherFields.Count > 0) {
                 foreach(System.Collections.Generic.KeyValuePair<string, string> pair in site.OtherFields) {
                     createLabel(pair.Key, pair.Value);
@@ -59,12 +59,12 @@ namespace GalvoRa.Pages {
             site.IsFavorite = !site.IsFavorite;
             if(site.IsFavorite) {
                 SiteStream.Save(mw.siteManager);
-                labelFavorite.Content = yF;
+                labelFavorite.Content = favoriteMark;
                 mw.Tray(true);
             }
             else {
                 SiteStream.Save(mw.siteManager);
-                labelFavorite.Content = nF;
+                labelFavorite.Content = notFavoriteMark;
                 mw.Tray(true);
             }
         }

@@ -47,9 +47,9 @@ namespace GalvoRa.Pages
             btnEnterPassword.Content = mw.language.GetNote("t31");
         }
 
-        private void LockPass(bool G)
+        private void LockPass(bool locked)
         {
-            if (G)
+            if (locked)
                 grid.Height = 58.0;
             else
                 grid.Height = 25.0;
@@ -70,7 +70,7 @@ namespace GalvoRa.Pages
             mw.config.EditValue("Start", (bool)cbStart.IsChecked);
             mw.StatusLabel.Text = mw.language.GetNote("saveP");
             if ((bool)cbStart.IsChecked)
-                reg.SetValue("GalvoRa", "\"" + System.Windows.Forms.Application.ExecutablePath.ToString() + "\"" + " -hide");
+                reg.SetValue("GalvoRa", "\"" + System.Windows.Forms.Application.ExecutablePath + "\"" + " -hide");
             else
                 reg.DeleteValue("GalvoRa", false);
         }

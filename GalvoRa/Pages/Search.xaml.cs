@@ -22,7 +22,7 @@ namespace GalvoRa.Pages
             mw.StatusLabel.Text = mw.language.GetNote("ready");
         }
 
-        private void searh(string str)
+        private void search(string str)
         {
             sites.Clear();
             if (!String.IsNullOrWhiteSpace(str))
@@ -41,10 +41,10 @@ namespace GalvoRa.Pages
 
         private void tbSearchTextChanged(object sender, TextChangedEventArgs e)
         {
-            searh(tbSearch.Text);
+            search(tbSearch.Text);
         }
 
-        private void listBoxListSelecChang(object sender, SelectionChangedEventArgs e)
+        private void listBoxListSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ListBox ls = sender as ListBox;
             if (ls.SelectedIndex > -1)
